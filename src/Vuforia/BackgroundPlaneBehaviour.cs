@@ -1,0 +1,11 @@
+using Vuforia;
+
+namespace Vuforia
+{
+	/// <summary>
+	/// Empty concrete subclass, since Unity cannot attach an abstract component.
+	/// </summary>
+	public class BackgroundPlaneBehaviour : BackgroundPlaneAbstractBehaviour
+	{
+	}
+}
