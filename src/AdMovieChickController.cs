@@ -62,7 +62,7 @@ public class AdMovieChickController : MonoBehaviour {
 		isTouchable = true;
 
 		// Polls on real seconds until the stage is waiting before dropping in.
-		while (gameController.stageStatu != GameController.statu.wait) {
+		while (gameController.stageStatu != GameController.StageStatu.Normal) {
 			yield return new WaitForSeconds (0.5f);
 		}
 
@@ -147,7 +147,7 @@ public class AdMovieChickController : MonoBehaviour {
 	public void OpenReward () {
 		// Taps count only while the game waits and isTouchable is false, which InFrame sets once
 		// the "holdbox" state is reached.
-		if (gameController.stageStatu == GameController.statu.wait && !isTouchable) {
+		if (gameController.stageStatu == GameController.StageStatu.Normal && !isTouchable) {
 			StopCoroutine ("InFrame");
 			switch (itemType) {
 			case 0:
