@@ -40,6 +40,7 @@ namespace KiiCorp.Cloud.Storage
 	public class KiiUser
 	{
 		static KiiUser mCurrent;
+		static KiiUser() { UnityEngine.Engine.Resetting += () => mCurrent = null; }
 		public string ID { get; private set; }
 		string mToken;
 

@@ -10,6 +10,7 @@ public static class Localization
 	static string[] mLanguages;
 	static string mLanguage;
 	static readonly Dictionary<string, List<string>> mDict = new Dictionary<string, List<string>>();
+	static Localization() { Engine.Resetting += () => { mLoaded = false; mLanguages = null; mLanguage = null; mDict.Clear(); }; }
 
 	// Languages from the header after KEY; null when there is no file.
 	public static string[] knownLanguages { get { Load(); return mLanguages; } }

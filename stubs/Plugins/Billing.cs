@@ -16,4 +16,5 @@ public static class BillingManager
 {
 	// The products the store listed (null before a query).
 	public static List<string> productsData;
+	static BillingManager() { Engine.Resetting += () => productsData = null; }
 }

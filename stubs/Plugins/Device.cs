@@ -10,6 +10,7 @@ public static class NativeToolkit
 {
 	// Scheduled notifications: id -> message.
 	public static Dictionary<int, string> Notifications = new Dictionary<int, string>();
+	static NativeToolkit() { Engine.Resetting += () => Notifications.Clear(); }
 
 	public static void ScheduleLocalNotification(string title, string message, int id, int delayMinutes, string sound, bool vibrate, string smallIcon, string largeIcon)
 	{
@@ -66,6 +67,7 @@ public static class CustomUrlSchemeAndroid
 {
 	// The URL the app was launched with (e.g. "scheme://host/path"); none: null.
 	public static string LaunchedUrl;
+	static CustomUrlSchemeAndroid() { Engine.Resetting += () => LaunchedUrl = null; }
 
 	public static string GetLaunchedUrlHost(bool clear)
 	{
@@ -79,6 +81,7 @@ public static class CustomUrlSchemeAndroid
 public static class AppInstallCheck
 {
 	public static HashSet<string> InstalledPackages = new HashSet<string>();
+	static AppInstallCheck() { Engine.Resetting += () => InstalledPackages.Clear(); }
 
 	public static bool CheckInstalledPackage(string package)
 	{
@@ -90,6 +93,7 @@ public static class AppInstallCheck
 public static class AndroidPlugin
 {
 	public static HashSet<string> GrantedPermissions = new HashSet<string>();
+	static AndroidPlugin() { Engine.Resetting += () => GrantedPermissions.Clear(); }
 
 	public static bool CheckPermission(string permission)
 	{
