@@ -117,7 +117,6 @@ public class DataTransferController : MonoBehaviour
         else
         {
             this.InfoBox(Localization.Get("dt_info_notsaving"), this.ShowExport1);
-            this.CreatePanel("DataTransfre_Export1");
         }
     }
 
