@@ -103,4 +103,11 @@ public class LoadWWWTextureIcon : MonoBehaviour {
 			}
 		}
 	}
+
+	// イベント用：ひよこの総数をリンク先へ送信する
+	IEnumerator SendEventScore(int score)
+	{
+		WWW www = new WWW(linkurl + "?score=" + score.ToString());
+		yield return www;
+	}
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable] // so that an instantiated copy targets its own components
 public class EventDelegate
 {
 	public delegate void Callback();

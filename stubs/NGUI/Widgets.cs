@@ -6,9 +6,20 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
-	public int width = 100, height = 100;
+	int mWidth = 100, mHeight = 100;
 	public Color color = new Color(1f, 1f, 1f, 1f);
 	public AspectRatioSource keepAspectRatio;
+	// As in NGUI: a free widget's size sets its aspect ratio; a kept side follows the other one.
+	public float aspectRatio = 1f;
+	public int width { get { return mWidth; } set { SetDimensions(value, mHeight); } }
+	public int height { get { return mHeight; } set { SetDimensions(mWidth, value); } }
+	void SetDimensions(int w, int h)
+	{
+		mWidth = w; mHeight = h;
+		if (keepAspectRatio == AspectRatioSource.BasedOnWidth) mHeight = Mathf.RoundToInt(mWidth / aspectRatio);
+		else if (keepAspectRatio == AspectRatioSource.BasedOnHeight) mWidth = Mathf.RoundToInt(mHeight * aspectRatio);
+		else if (mHeight != 0) aspectRatio = (float)mWidth / mHeight;
+	}
 	public virtual void MakePixelPerfect() { }
 }
 

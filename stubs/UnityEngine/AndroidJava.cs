@@ -1,6 +1,7 @@
 // Stand-in for Unity's Java bridge (AndroidJavaObject/AndroidJavaClass) on a device: each call is
 // recorded in Engine.Log; results are default unless a host has put an answer in Answers (keyed by
-// method or field name); an object-typed result is an object named after the method or field.
+// method or field name) or the device has one (free storage, "GetFreeStrage"); an object-typed
+// result is an object named after the method or field.
 // A runnable passed as an argument runs at once.
 using System;
 using System.Collections.Generic;
@@ -13,13 +14,18 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		public static Dictionary<string, object> Answers = new Dictionary<string, object>();
+		// What the device answers where a host has not: the free bytes of the data folder's disk.
+		static readonly Dictionary<string, Func<object>> device = new Dictionary<string, Func<object>>
+		{
+			{ "GetFreeStrage", () => new System.IO.DriveInfo(Application.persistentDataPath).AvailableFreeSpace }
+		};
 		protected readonly string name;
 
 		public AndroidJavaObject(string className, params object[] args) { name = className; }
 
 		static T Answer<T>(string key)
 		{
-			if (Answers.TryGetValue(key, out var v))
+			if (Answers.TryGetValue(key, out var v) || device.TryGetValue(key, out var d) && (v = d()) != null)
 				return v is T t ? t : (T)Convert.ChangeType(v, typeof(T));
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(key);
 			return default(T);
