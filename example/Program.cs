@@ -23,7 +23,7 @@ public static class Program
 	{
 		Engine.Quiet = true;
 		Console.WriteLine("Data folder: " + Application.persistentDataPath);
-		bool restored = BaseSetting.GetBool("isPositionInitialize");
+		bool restored = BaseSetting.GetBool("isPositionInitialize") && PlayerPrefs.GetInt("HiyokoLength") > 0;
 		GameController game = MainScene.Build();
 		Play(2);
 		Console.WriteLine((restored ? "Restored " : "Placed ") + GameObject.FindGameObjectsWithTag("Hiyoko").Length + " chicks");
@@ -53,7 +53,7 @@ public static class Program
 			Play(0.2f);
 		}
 		Engine.Collide(chicks[chicks.Length - 1], MainScene.DropArea);
-		Play(6);
+		Play(20);
 
 		Engine.Quit();
 		Console.WriteLine("Coins: " + game.scoreLabel.text + "  " + game.levelTitleLabel.text + " " + game.rankTitleLabel.text + "  Exp: " + game.expLabel.text);
