@@ -379,7 +379,7 @@ public class HiyokoController : MonoBehaviour
         if (IsOneAction)
         {
             gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 7, 0);
-            for (float i = 0; i <= 360; )
+            for (float i = 0; i < 360; )
             {
                 i += 250 * Time.deltaTime;
                 i = Mathf.Clamp(i, 0, 360);
