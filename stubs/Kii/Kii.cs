@@ -78,7 +78,7 @@ namespace KiiCorp.Cloud.Storage
 	public class KiiClause
 	{
 		internal string Key, Value;
-		public static new KiiClause Equals(string key, string value) { return new KiiClause { Key = key, Value = value }; }
+		public static KiiClause Equals(string key, string value) { return new KiiClause { Key = key, Value = value }; }
 	}
 
 	public class KiiQuery
