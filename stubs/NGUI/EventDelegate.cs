@@ -44,5 +44,4 @@ public class EventDelegate
 public static class RealTime
 {
 	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
-	public static float time { get { return Time.realtimeSinceStartup; } }
 }

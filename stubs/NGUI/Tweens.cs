@@ -21,13 +21,6 @@ public abstract class UITweener : MonoBehaviour
 	public void PlayForward() { mDirection = 1; enabled = true; }
 	public void PlayReverse() { mDirection = -1; enabled = true; }
 
-	public void ResetToBeginning()
-	{
-		mStarted = false;
-		mFactor = mDirection < 0 ? 1f : 0f;
-		Sample(mFactor);
-	}
-
 	void Update()
 	{
 		float dt = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;

@@ -70,7 +70,6 @@ public class UIButtonMessage : MonoBehaviour
 {
 	public GameObject target;
 	public string functionName;
-	public bool includeChildren;
 	void OnClick() { (target != null ? target : gameObject).SendMessage(functionName); }
 }
 
@@ -78,6 +77,5 @@ public class UISpriteAnimation : MonoBehaviour
 {
 	bool mActive = true;
 	public bool isPlaying { get { return mActive; } }
-	public void Play() { mActive = true; }
 	public void Pause() { mActive = false; }
 }

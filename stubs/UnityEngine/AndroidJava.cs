@@ -39,7 +39,6 @@ namespace UnityEngine
 
 		public void Call(string method, params object[] args) { Invoke(method, args); }
 		public T Call<T>(string method, params object[] args) { Invoke(method, args); return Answer<T>(method); }
-		public void CallStatic(string method, params object[] args) { Invoke(method, args); }
 		public T CallStatic<T>(string method, params object[] args) { Invoke(method, args); return Answer<T>(method); }
 		public T GetStatic<T>(string field) => Answer<T>(field);
 		public void Dispose() { }

@@ -5,29 +5,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 
-	public class AnimationClip : Object
-	{
-		public float length => 0f;
-		public WrapMode wrapMode;
-	}
+	public class AnimationClip : Object { }
 
 	[Serializable] // so that an instantiated copy gets its own states
 	public class AnimationState
 	{
 		public string name;
 		public float length => 0f;
-		public float speed = 1f, normalizedTime, time, weight;
+		public float speed = 1f, normalizedTime;
 		public WrapMode wrapMode;
 		public int layer;
-		public bool enabled;
 	}
 
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public List<string> played = new List<string>(); // names passed to Play/Blend/CrossFade, for tests
+		public List<string> played = new List<string>(); // names passed to Play/Blend, for tests
 		List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationState this[string name]
@@ -40,13 +35,10 @@ namespace UnityEngine
 			}
 		}
 		public bool isPlaying => false;
-		public bool IsPlaying(string name) => false;
 		public bool Play() { played.Add(clip != null ? clip.name : ""); return true; }
 		public bool Play(string name) { played.Add(name); return true; }
 		public void Blend(string name) { played.Add(name); }
-		public void CrossFade(string name) { played.Add(name); }
 		public void Stop() { }
-		public void Stop(string name) { }
 		public void Sample() { }
 	}
 
@@ -61,9 +53,6 @@ namespace UnityEngine
 		public float speed = 1f;
 		public List<string> triggers = new List<string>(); // names passed to SetTrigger, for tests
 		public void SetTrigger(string name) { triggers.Add(name); }
-		// A blank controller has no parameters to keep: a trigger is consumed at once.
-		public void ResetTrigger(string name) { }
-		public void SetBool(string name, bool value) { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
 	}
 }

@@ -12,9 +12,7 @@ namespace UnityEngine
         public static bool runInBackground;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static string loadedLevelName = "";
         public static bool isPlaying { get { return true; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
 
         // GAME_DATA_DIR, else ./GameData; created on use.
         public static string persistentDataPath
@@ -35,7 +33,6 @@ namespace UnityEngine
             Engine.Record("LoadLevel " + name);
             foreach (var go in Engine.scene.ToArray())
                 if (go.transform.parentT is null && !go.dontDestroy) Object.Destroy(go);
-            loadedLevelName = name;
         }
         public static void LoadLevelAdditive(string name) { Engine.Record("LoadLevelAdditive " + name); }
         public static void OpenURL(string url) { Engine.Record("OpenURL " + url); }

@@ -1,13 +1,13 @@
 // Stand-in for Unity's audio: nothing is heard; AudioSource holds its state.
 namespace UnityEngine
 {
-	public class AudioClip : Object { public float length => 0f; }
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, isPlaying;
+		public float volume = 1f;
+		public bool isPlaying;
 		public AudioClip lastOneShot; // for tests
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }

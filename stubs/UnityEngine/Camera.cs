@@ -2,20 +2,16 @@
 // viewport and world points over its part (rect) of a Screen.width x Screen.height screen.
 namespace UnityEngine
 {
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-
 	public static class Screen
 	{
 		public static int width = 640, height = 1136;
 		public static bool autorotateToPortrait = true, autorotateToPortraitUpsideDown = true,
 			autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
-		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 	}
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
-		public float orthographicSize = 5f, depth;
+		public float orthographicSize = 5f;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		// The first enabled camera on an active object tagged "MainCamera", else one named "Main Camera".
@@ -40,11 +36,6 @@ namespace UnityEngine
 			var r = pixelRect;
 			return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z);
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 v)
-		{
-			var r = pixelRect;
-			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
-		}
 		public Vector3 ViewportToWorldPoint(Vector3 v)
 		{
 			var q = transform.rotation;
@@ -59,7 +50,6 @@ namespace UnityEngine
 				Vector3.Dot(d, q * Vector3.up) / (2f * orthographicSize) + 0.5f, Vector3.Dot(d, q * Vector3.forward));
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
-		public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
 		public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.rotation * Vector3.forward);
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal string method;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;

@@ -92,7 +92,6 @@ namespace UnityEngine
             Time.Clear();
             Input.Clear();
             PlayerPrefs.Drop();
-            Application.loadedLevelName = "";
             Resetting?.Invoke();
         }
 
@@ -228,7 +227,7 @@ namespace UnityEngine
                 Console.Error.WriteLine("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, method = method };
+            var co = new Coroutine { owner = owner, method = method };
             co.stack.Push(routine);
             running.Add(co);
             Step(co);

@@ -7,11 +7,10 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
-        internal bool active = true, template, dontDestroy, inScene;
+        internal bool active = true, dontDestroy, inScene;
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(name, false)
         {
             Engine.AddToScene(this);
@@ -20,7 +19,6 @@ namespace UnityEngine
         internal GameObject(string name, bool template)
         {
             this.name = name;
-            this.template = template;
             AddRaw(typeof(Transform));
         }
 
@@ -29,7 +27,6 @@ namespace UnityEngine
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (transform.parentT is null || transform.parentT.go.activeInHierarchy); } }
         internal bool Live { get { return inScene && !destroyed && activeInHierarchy; } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -67,7 +64,6 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>() { var l = new List<T>(); Collect(l, false, true, false); return l.ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
@@ -120,8 +116,5 @@ namespace UnityEngine
             foreach (var c in components.ToArray())
                 if (!c.destroyed) Engine.Call(c, methodName, value is null ? Array.Empty<object>() : new[] { value });
         }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value); }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -31,16 +31,7 @@ namespace UnityEngine
             };
         }
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint) { return obj is null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : plain); }
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, plain); }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            var type = objectToOverwrite.GetType();
-            var fresh = JsonSerializer.Deserialize(json, type, plain);
-            using var doc = JsonDocument.Parse(json);
-            foreach (var p in doc.RootElement.EnumerateObject())
-                if (type.GetField(p.Name) is FieldInfo f && !f.IsDefined(typeof(NonSerializedAttribute))) f.SetValue(objectToOverwrite, f.GetValue(fresh));
-        }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
             return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
         }
         public void StopCoroutine(string methodName) { Engine.running.ForEach(c => { if (c.owner == this && c.method == methodName) c.done = true; }); }
-        public void StopCoroutine(IEnumerator routine) { Engine.running.ForEach(c => { if (c.owner == this && c.routine == routine) c.done = true; }); }
-        public void StopCoroutine(Coroutine routine) { if (routine is not null && routine.owner == this) routine.done = true; }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }

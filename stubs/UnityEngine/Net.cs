@@ -13,9 +13,8 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] data;
 		string err;
-		public readonly string url;
 
-		public WWW(string url) { this.url = url; task = Fetch(url); }
+		public WWW(string url) { task = Fetch(url); }
 
 		async Task Fetch(string u)
 		{
@@ -49,7 +48,6 @@ namespace UnityEngine
 		void Wait() { task.Wait(); }
 		public bool isDone => task.IsCompleted;
 		public override bool keepWaiting => !isDone;
-		public float progress => isDone ? 1f : 0f;
 		public string error { get { Wait(); return err; } }
 		public byte[] bytes { get { Wait(); return data ?? new byte[0]; } }
 		public string text => Encoding.UTF8.GetString(bytes);

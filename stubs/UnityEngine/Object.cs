@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Object (plus ScriptableObject and TextAsset): names, instance ids,
+// Stands in for UnityEngine.Object (plus ScriptableObject and TextAsset): names,
 // Instantiate as a deep copy of a hierarchy, Destroy at the end of the frame and "fake null".
 using System;
 using System.Collections;
@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
-        internal int id = ++nextId;
         internal bool destroyed;
         string objName = "";
 
@@ -20,7 +18,6 @@ namespace UnityEngine
             set { if (this is Component c && c.go is not null) c.go.name = value; else objName = value; }
         }
 
-        public int GetInstanceID() { return id; }
         public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
         public static bool operator ==(Object a, Object b)
@@ -31,11 +28,10 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return o != null; }
 
-        internal Object RawClone() { var o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
+        internal Object RawClone() { return (Object)MemberwiseClone(); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj is not null && !obj.destroyed) Engine.destroyQueue.Add((obj, Time.time + t)); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -91,7 +87,6 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
             var go = (GameObject)src.RawClone();
-            go.template = false;
             go.dontDestroy = false;
             map[src] = go;
             go.components = new List<Component>();
@@ -161,16 +156,11 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-    }
+    public class ScriptableObject : Object { }
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; internal set; } = "";
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 }

@@ -19,28 +19,24 @@ namespace UnityEngine
 		public float radius = 0.5f;
 	}
 
-	// What the physics engine reports about a contact: the other object and its collider.
+	// What the physics engine reports about a contact: the other object.
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
-		public Collision(GameObject other) { gameObject = other; collider = other.GetComponent<Collider>(); }
-		public Transform transform => gameObject.transform;
+		public Collision(GameObject other) { gameObject = other; }
 	}
 
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16,
-		FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		None = 0
 	}
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, freezeRotation;
-		public Vector3 velocity, angularVelocity;
+		public float mass = 1f, angularDrag = 0.05f;
+		public bool useGravity = true, freezeRotation;
+		public Vector3 velocity;
 		public RigidbodyConstraints constraints;
-		public void AddForce(Vector3 force) { velocity += force / mass; }
 	}
 
 	public struct RaycastHit

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public Material sharedMaterial;
 		public string sortingLayerName = "Default";
-		public int sortingOrder;
 		// Reading gives this renderer's own copy, made on first read ("<name> (Instance)");
 		// setting sets the shared material, as in Unity.
 		public Material material
@@ -31,23 +30,17 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; }
 		}
-		public Material[] materials
-		{
-			get { var m = material; return m == null ? new Material[0] : new[] { m }; }
-			set { sharedMaterial = value.Length > 0 ? value[0] : null; }
-		}
 	}
 	public class MeshRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time = 5f; }
+	public class TrailRenderer : Renderer { }
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public class Sprite : Object { }
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture : Object
 	{
@@ -59,9 +52,8 @@ namespace UnityEngine
 	{
 		int w, h;
 		public byte[] bytes;
-		public TextureFormat format;
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; }
 		public override int width => w;
 		public override int height => h;
 		// Takes the size from the PNG's IHDR chunk (bytes 16-23, big-endian).
@@ -79,10 +71,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public float startDelay, startLifetime = 5f, duration = 5f, time;
-		public bool isPlaying;
+		public float startDelay, startLifetime = 5f, time;
 		public void Simulate(float t, bool withChildren, bool restart) { time = restart ? t : time + t; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 }

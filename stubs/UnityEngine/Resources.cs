@@ -25,7 +25,6 @@ namespace UnityEngine
         static Resources() { DataOptions.Converters.Add(new JsonStringEnumConverter()); }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
             string b = Path.Combine(AppContext.BaseDirectory, "Resources", path);

@@ -12,7 +12,7 @@ namespace Vuforia
 
 	public class TrackableBehaviour : MonoBehaviour
 	{
-		public enum Status { NOT_FOUND, UNKNOWN, UNDEFINED, DETECTED, TRACKED, EXTENDED_TRACKED }
+		public enum Status { NOT_FOUND, UNKNOWN, DETECTED, TRACKED, EXTENDED_TRACKED }
 		public string TrackableName = "";
 		public Status CurrentStatus { get; private set; }
 		readonly List<ITrackableEventHandler> mHandlers = new List<ITrackableEventHandler>();
