@@ -41,12 +41,12 @@ public static class BaseSetting {
 	static int[] getHiyokoCount;			// チックごとの獲得数
 	public static int RoulettePoint;
 	public static string LoginDate;
-	public static bool IsOpenBookChick, IsInitialize, IsSoundInitialize, IsClearMessage, IsAdChick;
+	public static bool IsInitialize, IsSoundInitialize, IsClearMessage, IsAdChick;
 	static DateTime boostEnd;				// ブーストの終了時刻
 
 	// 設定（PrefsSave）
 	public static float BgmVolume, SeVolume;
-	public static bool IsTutorialCheck, IsLocalPushCheck, IsDataTransfer;
+	public static bool IsTutorialCheck, IsLocalPushCheck;
 	public static string SelectLang;
 
 	static BaseSetting () {
@@ -69,7 +69,6 @@ public static class BaseSetting {
 		}
 		RoulettePoint = PlayerPrefs.GetInt("RoulettePoint", 0);
 		LoginDate = PlayerPrefs.GetString("LoginDate", "");
-		IsOpenBookChick = GetBool("IsOpenBookChick");
 		IsInitialize = GetBool("IsInitialize");
 		IsSoundInitialize = GetBool("IsSoundInitialize");
 		IsClearMessage = GetBool("IsClearMessage");
@@ -81,7 +80,6 @@ public static class BaseSetting {
 		IsTutorialCheck = GetBool("IsTutorialCheck", true);
 		IsLocalPushCheck = GetBool("IsLocalPushCheck");
 		SelectLang = PlayerPrefs.GetString("SelectLang", "");
-		IsDataTransfer = GetBool("IsDataTransfer");
 	}
 
 	// 進行データと設定を全部保存
@@ -95,7 +93,6 @@ public static class BaseSetting {
 		PlayerPrefs.SetString("GetHiyokoCount", string.Join(",", getHiyokoCount));
 		SaveRoulettePoint();
 		PlayerPrefs.SetString("LoginDate", LoginDate);
-		SetBool("IsOpenBookChick", IsOpenBookChick);
 		SetBool("IsInitialize", IsInitialize);
 		SetBool("IsSoundInitialize", IsSoundInitialize);
 		SetBool("IsClearMessage", IsClearMessage);
@@ -111,7 +108,6 @@ public static class BaseSetting {
 		SetBool("IsTutorialCheck", IsTutorialCheck);
 		SetBool("IsLocalPushCheck", IsLocalPushCheck);
 		PlayerPrefs.SetString("SelectLang", SelectLang);
-		SetBool("IsDataTransfer", IsDataTransfer);
 	}
 
 	public static void SaveRoulettePoint () {
@@ -125,6 +121,17 @@ public static class BaseSetting {
 
 	public static void SetBool (string key, bool b) {
 		PlayerPrefs.SetInt(key, b ? 1 : 0);
+	}
+
+	// 付録チックの開放と、データ引き継ぎ済み（終了しても残す）
+	public static bool IsOpenBookChick {
+		get { return GetBool("IsOpenBookChick"); }
+		set { SetBool("IsOpenBookChick", value); }
+	}
+
+	public static bool IsDataTransfer {
+		get { return GetBool("IsDataTransfer"); }
+		set { SetBool("IsDataTransfer", value); }
 	}
 
 	public static bool[] GetIsAddHiyokoList () {

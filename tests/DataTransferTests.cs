@@ -225,5 +225,8 @@ public class DataTransferTests : GameTest
 		Assert.Equal(0, BaseSetting.GetGetHiyokoCount(40));
 		Assert.Equal(0.25f, BaseSetting.BgmVolume);
 		Assert.Equal(0.5f, BaseSetting.SeVolume);
+		Assert.False(BaseSetting.IsDataTransfer);
+		Open();
+		AssertPanel("Main");
 	}
 }

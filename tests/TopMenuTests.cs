@@ -251,6 +251,10 @@ public class TopMenuTests : GameTest, System.IDisposable
 			Tap(box.trueBtnObj);
 		}
 		Assert.Equal(2, Engine.Log.Count(l => l.StartsWith("LaunchUrl")));
+		// Quit on the top screen, then a launch without a URL: the unlock stays.
+		Engine.Quit();
+		Engine.Reset();
+		BaseSetting.Load();
 		GameObject row = AppendixRow();
 		Assert.True(row.activeSelf);
 		Assert.Equal(Localization.Get("chick_name_74"), row.transform.Find("UILabel(Name)").GetComponent<UILabel>().text);
