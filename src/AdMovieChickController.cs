@@ -212,7 +212,7 @@ public class AdMovieChickController : MonoBehaviour {
 				break;
 			case 2:
                 AnalyticsManager.AdMovieFreeItem();
-				gameController.StartCoroutine ("CreateTargetHiyoko", new int[] {0, itemAmount});
+				gameController.StartCoroutine ("CreateTargetHiyoko", new int[] {0, itemAmount - 1});
 				break;
 			}
 

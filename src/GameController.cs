@@ -1086,6 +1086,14 @@ public class GameController : MonoBehaviour {
 			SlideMessageBox.instance.SetMessage(missTouchMessage, 2, true , 5);
 		}
 		
+		// The egg-only bonus never shifted to fever, so it ends where it stands.
+		if(BonusType == 0)
+		{
+			isEggBouns   = false;
+			isTouch = true;
+			spItemScript.NextEventSerch();
+			return;
+		}
 		StartCoroutine("ShiftNormal");
 		
 	}

@@ -251,6 +251,8 @@ public class RouletteController : MonoBehaviour
 
     public void OpenMoenyShop()
     {
+        CheckStopPoint();
+        Time.timeScale = BaseSetting.gameSpeed;
         BaseSetting.OpenShopType = 1;
         Application.LoadLevelAdditive("ShopMenu");
         Destroy(roulettewindow);

@@ -90,14 +90,14 @@ public class ShopItem : MonoBehaviour {
 				}
 				break;
 			case 1007:	// 付録
-				// If neither condition is true, the whole row is hidden. Every later step in this
-				// method still runs on the inactive object.
+				// If neither condition is true, the whole row is hidden and nothing more is set.
 				if( BaseSetting.IsOpenBookChick == true || BaseSetting.IsAddHiyokoList[charaID] == true ){
 					unLockLevelLabel.text = string.Empty;
 					billingBtnObj.SetActive(true);
 					nameLabel.text = Localization.Get(ExternalData.chickData.sheets[0].list[charaID].name);
 				}else if( BaseSetting.IsOpenBookChick == false ){
 					gameObject.SetActive(false);
+					return;
 				}
 				break;
 			default:

@@ -191,6 +191,11 @@ public class AdTests : GameTest
 		Assert.Equal("myAd(Clone)", ad.transform.GetChild(0).name);
 	}
 
+	static int Piichiro()
+	{
+		return UnityEngine.Object.FindObjectsOfType<HiyokoController>().Count(h => h.id == 0);
+	}
+
 	[Fact]
 	public void AdChickGivesAPiyoTimeForAVideoAndCoinsForFree()
 	{
@@ -206,6 +211,20 @@ public class AdTests : GameTest
 			chick.adSprite = new GameObject("AdSprite");
 			chick.adSprite.transform.SetParent(go.transform, false);
 			Engine.Run(1f);
+
+			// A declined video, then a free offer of chicks: as many drop as it shows.
+			UnityEngine.Random.InitState(2);
+			chick.OpenReward();
+			go.GetComponentInChildren<AdChickPopupItem>().transform.Find("ButtonClose").gameObject.SendMessage("OnClick");
+			Engine.Run(1f);
+			chick.OpenReward();
+			AdChickPopupItem free = chick.adSprite.GetComponentInChildren<AdChickPopupItem>();
+			Assert.Equal("rouletteitem_piichiro", free.itemSprite.spriteName);
+			int chicks = Piichiro(), shown = int.Parse(free.itemLabel.text);
+			free.transform.Find("ButtonClose").gameObject.SendMessage("OnClick");
+			Engine.Run(7f);
+			Assert.Equal(chicks + shown, Piichiro());
+
 			chick.OpenReward();
 			Assert.Equal(0, Time.timeScale);
 			go.GetComponentInChildren<AdChickPopupItem>().transform.Find("ButtonMovie").gameObject.SendMessage("OnClick");
@@ -226,7 +245,7 @@ public class AdTests : GameTest
 			Assert.Equal(GameController.StageStatu.Normal, game.stageStatu);
 			Engine.Run(1f);
 			Assert.Equal(GameController.StageStatu.PiyoPiyoTime, game.stageStatu);
-			Assert.Equal(new[] { "Ad playMovieReward", "Analytics AdMoviePiyoTime", "Analytics AdMovieFreeItem" },
+			Assert.Equal(new[] { "Analytics AdMovieFreeItem", "Ad playMovieReward", "Analytics AdMoviePiyoTime", "Analytics AdMovieFreeItem" },
 				Engine.Log.Where(l => l.StartsWith("Ad play") || l.StartsWith("Analytics AdMovie")));
 		}
 		finally

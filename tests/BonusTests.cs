@@ -140,6 +140,13 @@ public class BonusTests : GameTest
 		Assert.True(GameController.isTouch);
 		Assert.False(GameController.isEggBouns);
 		Assert.Equal(Game.bgmNormal, Game.bgmaudio.clip);
+
+		// A miss in the egg bonus, which never left the normal stage: it stays where it stands.
+		Reach(16);
+		Engine.Run(4);
+		TapEgg(false);
+		Engine.Run(2);
+		Assert.Equal(0, Game.normalBackObj.position.x, 3);
 	}
 
 	[Fact]

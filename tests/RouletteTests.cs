@@ -150,7 +150,9 @@ public class RouletteTests : GameTest
 		Land(147);
 		Assert.Equal("No tickets left. Get more in the shop?", wheel.msgLabel.text);
 		Assert.Equal("Yes", wheel.msgButtonLabel.text);
+		int coins = BaseSetting.HiyokoPoints;
 		Tap("MsgBox/Button");
+		Assert.Equal((coins + 1000, 1f), (BaseSetting.HiyokoPoints, Time.timeScale));
 		Assert.Contains("LoadLevelAdditive ShopMenu", Engine.Log);
 		Assert.Equal(1, BaseSetting.OpenShopType);
 		Assert.True(wheel == null);

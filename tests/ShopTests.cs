@@ -81,6 +81,7 @@ public class ShopTests : GameTest
 		Assert.Equal("Roly||Round collab|Exchange|" + Black, State(Row(shop, 77)));
 		Assert.Equal("Sprinter||Dash collab|Try it|" + Black, State(Row(shop, 78)));
 		Assert.False(Row(shop, 74).gameObject.activeSelf);
+		Assert.Null(Record.Exception(() => Row(shop, 74).LoadData()));
 
 		// Caught once in the game, and the book opened: the next visit shows both.
 		Tap(shop.transform.Find("ButtonClose").gameObject);
