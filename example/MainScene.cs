@@ -9,6 +9,7 @@ public static class MainScene
 	public static SpItemGetController CatchPoint;
 	public static GameObject PointArea, DropArea, TapArea;
 	public static Camera UiCamera;
+	public static TouchEffect Touch;
 
 	// A new object: top-level ones start inactive so that no Awake runs before the wiring is done.
 	static GameObject New(string name, GameObject parent = null, int layer = 0)
@@ -49,6 +50,12 @@ public static class MainScene
 		TapArea = New("TapArea", uiCam, 8);
 		TapArea.AddComponent<BoxCollider>().size = new Vector3(10, 10, 1);
 		TapArea.transform.localPosition = new Vector3(0, 0, 10);
+
+		// The tap effect: put under its panel where a tap hits the table.
+		Touch = With<TouchEffect>(ui, "TouchEffect");
+		Touch.m_camera = UiCamera;
+		Touch.m_targetPanel = New("TouchPanel", ui);
+		Touch.m_targetPrefab = Resources.Load("MainGame/TouchEffect") as GameObject;
 
 		GameObject slide = New("SlideMessageBox", ui);
 		SlideMessageBox box = slide.AddComponent<SlideMessageBox>();

@@ -24,6 +24,7 @@ public static class Program
 		Engine.Quiet = true;
 		Console.WriteLine("Data folder: " + Application.persistentDataPath);
 		bool restored = BaseSetting.GetBool("isPositionInitialize") && PlayerPrefs.GetInt("HiyokoLength") > 0;
+		BaseSetting.nowScene = BaseSetting.SceneName.GAME_SCENE;	// as the top menu's start sets it
 		GameController game = MainScene.Build();
 		Play(2);
 		Console.WriteLine((restored ? "Restored " : "Placed ") + GameObject.FindGameObjectsWithTag("Hiyoko").Length + " chicks");
@@ -43,6 +44,7 @@ public static class Program
 			Engine.Click(new Vector3(Screen.width * (0.3f + 0.1f * i), Screen.height * 0.4f, 0));
 			Play(0.1f);
 		}
+		Console.WriteLine("Touch effects: " + MainScene.Touch.m_targetPanel.transform.childCount);
 		Play(3);
 
 		// The pusher moves chicks off the table: most into the point area, one over the side.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// シングルトンの基底クラス。最初にAwakeしたものがInstanceになり、OnInitializeが一度だけ呼ばれる。
+/// シングルトンの基底クラス。最初にAwakeしたものがInstanceになり、OnInitializeが一度だけ呼ばれる。二つ目は消える。
 /// </summary>
 public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T> {
 
@@ -23,6 +23,9 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T> {
 		}
 		if( instance == this ){
 			OnInitialize();
+		}else{
+			// 既にあるものが残り、あとから来たものは消える（Startも呼ばれない）
+			DestroyImmediate(gameObject);
 		}
 	}
 

@@ -16,7 +16,7 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Application.systemLanguage = SystemLanguage.English;
-		BaseSetting.gameMode = BaseSetting.SceneName.TOP_SCENE;
+		BaseSetting.gameMode = BaseSetting.nowScene = BaseSetting.SceneName.TOP_SCENE;
 		BaseSetting.gameSpeed = 1;
 		BaseSetting.Load();
 	}

@@ -40,18 +40,9 @@ public class MiscTests : GameTest
 	[Fact]
 	public void ATapOnLayer8Or12PutsTheEffectUnderThePanelAndLayer11Blocks()
 	{
-		StartGame();
 		BaseSetting.nowScene = BaseSetting.SceneName.GAME_SCENE;
-		GameObject panel = new GameObject("EffectPanel");
-		panel.transform.SetParent(MainScene.UiCamera.transform.parent, false);
-		panel.transform.localPosition = new Vector3(1, 2, 0);
-		GameObject host = new GameObject("TouchEffect");
-		host.SetActive(false);
-		TouchEffect fx = host.AddComponent<TouchEffect>();
-		fx.m_camera = MainScene.UiCamera;
-		fx.m_targetPanel = panel;
-		fx.m_targetPrefab = Resources.Build("{\"name\":\"Touch\",\"scale\":[2,2,2]}", true);
-		host.SetActive(true);
+		StartGame();
+		GameObject panel = MainScene.Touch.m_targetPanel;
 		GameObject wall = new GameObject("Wall");
 		wall.layer = 11;
 		wall.transform.position = new Vector3(0, 0, -5);
@@ -69,7 +60,6 @@ public class MiscTests : GameTest
 		Assert.Equal(new[] { 1, 2, 2, 2 }, new[] { Tap(8, false), Tap(12, false), Tap(0, false), Tap(8, true) });
 		Transform made = panel.transform.GetChild(0);
 		Assert.True(made.position == MainScene.UiCamera.ScreenToWorldPoint(at));
-		Assert.Equal(new Vector3(2, 2, 2), made.localScale);
 		BaseSetting.nowScene = BaseSetting.SceneName.TOP_SCENE;
 		Assert.Equal(2, Tap(8, false));
 	}
@@ -126,6 +116,10 @@ public class MiscTests : GameTest
 		Application.LoadLevel("TopMenu");
 		Engine.Frame();
 		Assert.True(RankingManager.Instance != null);
+		// The top screen loaded again brings a second one: it goes, and the service starts once.
+		Build("{'name':'RankingManager','components':[{'type':'RankingManager'}]}");
+		Engine.Frame();
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<RankingManager>());
 		StartGame();
 		BaseSetting.AddGetHiyokoCount(0, 3);
 		BaseSetting.AddGetHiyokoCount(28, 4);

@@ -32,6 +32,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj is not null && !obj.destroyed) Engine.destroyQueue.Add((obj, Time.time + t)); }
+        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
