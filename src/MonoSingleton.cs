@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// シングルトンの基底クラス。最初にAwakeしたものがInstanceになり、OnInitializeが一度だけ呼ばれる。二つ目は消える。
+/// シングルトンの基底クラス。最初にAwakeしたものがInstanceになり、OnInitializeが一度だけ呼ばれる。
 /// </summary>
 public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T> {
 

@@ -191,11 +191,6 @@ public class AdTests : GameTest
 		Assert.Equal("myAd(Clone)", ad.transform.GetChild(0).name);
 	}
 
-	static int Piichiro()
-	{
-		return UnityEngine.Object.FindObjectsOfType<HiyokoController>().Count(h => h.id == 0);
-	}
-
 	[Fact]
 	public void AdChickGivesAPiyoTimeForAVideoAndCoinsForFree()
 	{
@@ -220,10 +215,10 @@ public class AdTests : GameTest
 			chick.OpenReward();
 			AdChickPopupItem free = chick.adSprite.GetComponentInChildren<AdChickPopupItem>();
 			Assert.Equal("rouletteitem_piichiro", free.itemSprite.spriteName);
-			int chicks = Piichiro(), shown = int.Parse(free.itemLabel.text);
+			int chicks = Chicks(0), shown = int.Parse(free.itemLabel.text);
 			free.transform.Find("ButtonClose").gameObject.SendMessage("OnClick");
 			Engine.Run(7f);
-			Assert.Equal(chicks + shown, Piichiro());
+			Assert.Equal(chicks + shown, Chicks(0));
 
 			chick.OpenReward();
 			Assert.Equal(0, Time.timeScale);

@@ -2,6 +2,7 @@
 // device's defaults, and BaseSetting read again from the (empty) PlayerPrefs.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public abstract class GameTest : IDisposable
@@ -30,6 +31,12 @@ public abstract class GameTest : IDisposable
 		if (present != null) present.Close();
 		Engine.Frame();
 		return game;
+	}
+
+	// The chicks of this id in the scene.
+	protected static int Chicks(int id)
+	{
+		return UnityEngine.Object.FindObjectsOfType<HiyokoController>().Count(h => h.id == id);
 	}
 
 	public void Dispose()

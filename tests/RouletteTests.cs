@@ -34,11 +34,6 @@ public class RouletteTests : GameTest
 		return wheel.getItemSprite.spriteName + " " + wheel.getItemLabel.text;
 	}
 
-	static int Chicks(int id)
-	{
-		return Object.FindObjectsOfType<HiyokoController>().Count(h => h.id == id);
-	}
-
 	[Fact]
 	public void WheelSpinsWhilePausedStopsOnACoinSlotAndPaysIt()
 	{
