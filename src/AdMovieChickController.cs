@@ -189,7 +189,7 @@ public class AdMovieChickController : MonoBehaviour {
 	}
 
 	public void OnFinishPopUp () {
-		Time.timeScale = 1f;
+		Time.timeScale = BaseSetting.gameSpeed;
 		StartCoroutine ("OutFrame");
 	}
 
@@ -198,7 +198,9 @@ public class AdMovieChickController : MonoBehaviour {
 		case 0:
 			if (AdfurikunMovieRewardUtility.instance.isPreparedMovieReward()) {
                 AdfurikunMovieRewardUtility.instance.playMovieReward();
-            }
+            } else {
+				OnFinishPopUp ();
+			}
 			break;
 		case 1:
 			switch (itemNo) {
@@ -239,13 +241,17 @@ public class AdMovieChickController : MonoBehaviour {
                 break;
             case 3: // 再生完了状態（報酬は入っているが閉じれられない最中の状態）
 				// After a completed video, the granted item reuses itemNo and itemAmount from the
-				// video slot (0 and 1), so OnFinishAfterItem takes the SetBounus branch.
+				// video slot (0 and 1), so OnFinishAfterItem takes the SetBounus branch; closing it
+				// runs OutFrame, so result 4 leaves the box where it is.
+				itemType = 1;
 				StartCoroutine ("ReadyMovieBonus");
 				// Starts preparing the next video right away so a later cycle can offer one.
 				AdfurikunMovieRewardUtility.instance.initializeMovieReward();
 				break;
             case 4: // 再生画面は閉じられて選択した広告が後処理を終えた状態
-				StartCoroutine ("OutFrame");
+				if (itemType == 0) {
+					StartCoroutine ("OutFrame");
+				}
 				break;
             case 5: // 再生画面は閉じられて全ての広告（リワードと非リワード含む）が後処理を終えた状態
 				// Restores BaseSetting.gameSpeed rather than 1, undoing the pause from the popup.
@@ -259,7 +265,6 @@ public class AdMovieChickController : MonoBehaviour {
 
 		yield return new WaitForSeconds (0.5f);
 
-		itemType = 1;
 		CreateItemPopup (itemNo, itemAmount);
 
 	}

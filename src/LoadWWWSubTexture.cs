@@ -12,8 +12,11 @@ public class LoadWWWSubTexture : MonoBehaviour {
 	{
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			// Always reads the Android list, whatever the platform.
+#if UNITY_IPHONE
+			WWW wwwtext = new WWW(texturl_ios);
+#else
 			WWW wwwtext = new WWW(texturl_android);
+#endif
 
 			yield return wwwtext;    //read file
 

@@ -113,7 +113,11 @@ public class LoadWWWTexture : MonoBehaviour {
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
+#if UNITY_IPHONE
+            WWW wwwtext = new WWW(texturl_ios);
+#else
             WWW wwwtext = new WWW(texturl_android);
+#endif
 
             yield return wwwtext;    //read file
 
@@ -184,6 +188,7 @@ public class LoadWWWTexture : MonoBehaviour {
         admax = ads.Count;
         // Starts at a random ad, then goes through the list in order and wraps to 0.
         int no = Random.Range(0, ads.Count);
+        Texture2D texture = null;
         while (true)
         {
             linktype = System.Convert.ToInt16(ads[no]["type"]);
@@ -221,13 +226,17 @@ public class LoadWWWTexture : MonoBehaviour {
                             break;
                     }
 
-                    GetComponent<Renderer>().material.mainTexture = www.texture;
+                    // The last ad's texture is released before the next one takes its place.
+                    Destroy(texture);
+                    texture = www.texture;
+                    GetComponent<Renderer>().material.mainTexture = texture;
                     GetComponent<Renderer>().enabled = true;
                 }
                 else
                 {
                     this.gameObject.GetComponent<Renderer>().enabled = false;
                 }
+                www.Dispose();
             }
             no++;
             if (no >= ads.Count)

@@ -15,7 +15,11 @@ public class LoadWWWTextureIcon : MonoBehaviour {
 	{
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{
+#if UNITY_IPHONE
+			WWW wwwtext = new WWW(texturl_ios);
+#else
 			WWW wwwtext = new WWW(texturl_android);
+#endif
 
 			yield return wwwtext;    //read file
 

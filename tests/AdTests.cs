@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -103,13 +104,17 @@ public class AdTests : GameTest
 		title.GetComponent<Renderer>().enabled = true;
 
 		var seen = new List<int>();
+		var textures = new List<Texture>();
 		Until(() => seen.Count >= 5, () =>
 		{
 			int now = Shown(title);
 			if (now == -1 || seen.Count > 0 && seen[seen.Count - 1] == now) return;
 			seen.Add(now);
+			if (now > 0) textures.Add(title.GetComponent<Renderer>().material.mainTexture);
 			title.SendMessage("OpenURL");
 		});
+		Engine.Frame();
+		Assert.All(textures.SkipLast(1), t => Assert.True(t == null));	// each ad's texture released
 		int[] order = { 20, 0, 30 };
 		for (int i = 1; i < seen.Count; i++) Assert.Equal(order[(Array.IndexOf(order, seen[i - 1]) + 1) % 3], seen[i]);
 		Assert.Equal(217, title.transform.parent.localPosition.y);
@@ -207,10 +212,17 @@ public class AdTests : GameTest
 			chick.adSprite.transform.SetParent(go.transform, false);
 			Engine.Run(1f);
 
-			// A declined video, then a free offer of chicks: as many drop as it shows.
+			// A video that is no longer ready gives the game back at its speed, then a free offer of
+			// chicks: as many drop as it shows.
 			UnityEngine.Random.InitState(2);
 			chick.OpenReward();
-			go.GetComponentInChildren<AdChickPopupItem>().transform.Find("ButtonClose").gameObject.SendMessage("OnClick");
+			FieldInfo ready = typeof(AdfurikunMovieRewardUtility).GetField("mPrepared", BindingFlags.Instance | BindingFlags.NonPublic);
+			ready.SetValue(AdfurikunMovieRewardUtility.instance, false);
+			BaseSetting.gameSpeed = 2;
+			go.GetComponentInChildren<AdChickPopupItem>().transform.Find("ButtonMovie").gameObject.SendMessage("OnClick");
+			Assert.Equal(2, Time.timeScale);
+			BaseSetting.gameSpeed = Time.timeScale = 1;
+			ready.SetValue(AdfurikunMovieRewardUtility.instance, true);
 			Engine.Run(1f);
 			chick.OpenReward();
 			AdChickPopupItem free = chick.adSprite.GetComponentInChildren<AdChickPopupItem>();
@@ -242,6 +254,9 @@ public class AdTests : GameTest
 			Assert.Equal(GameController.StageStatu.PiyoPiyoTime, game.stageStatu);
 			Assert.Equal(new[] { "Analytics AdMovieFreeItem", "Ad playMovieReward", "Analytics AdMoviePiyoTime", "Analytics AdMovieFreeItem" },
 				Engine.Log.Where(l => l.StartsWith("Ad play") || l.StartsWith("Analytics AdMovie")));
+			// One box cycle an offer: the video's close does not send the box out a second time.
+			string[] offer = { "isFrameIn", "isOpenBox", "isFrameOut" };
+			Assert.Equal(new[] { "isFrameIn", "isFrameOut" }.Concat(offer).Concat(offer).Concat(offer), chick.anime.triggers);
 		}
 		finally
 		{

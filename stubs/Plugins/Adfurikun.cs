@@ -1,5 +1,6 @@
 // Stand-in for the rewarded-video ad network plugin: playing a video reports its start (2),
-// finish (3) and close (5) at once to the source object's MovieRewardCallback(ArrayList).
+// finish (3), close (4) and the end of all ads (5) at once to the source object's
+// MovieRewardCallback(ArrayList).
 using System.Collections;
 using UnityEngine;
 
@@ -29,7 +30,7 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 	{
 		Engine.Record("Ad playMovieReward");
 		mPrepared = false;
-		foreach (int result in new[] { 2, 3, 5 })
+		foreach (int result in new[] { 2, 3, 4, 5 })
 			mSrcObject.SendMessage("MovieRewardCallback", new ArrayList { result, AdNetworkKey, RewardId });
 	}
 }
