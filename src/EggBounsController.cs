@@ -173,6 +173,7 @@ public class EggBounsController : MonoBehaviour
 						obj.SetActiveRecursively(false);
 				}
 				StartCoroutine("EnterEgg");
+				GameController.isTouch = true;
 		}
 
 		IEnumerator ShiftNormal ()

@@ -56,12 +56,12 @@ public class GameTimeCounter : MonoBehaviour
     //アプリ終了時に時間を記録しておく
     void OnApplicationQuit()
     {
-        // The total reaches PlayerPrefs only here.
         TimerCounter = timeCounter;
     }
 
     //アプリが終了しなくてもポーズとか検出出来るっぽ
     void OnApplicationPause()
     {
+        TimerCounter = timeCounter;
     }
 }

@@ -169,7 +169,6 @@ public class SpItemGetController : MonoBehaviour {
 					break;
 				case 4:	// タマゴ生み
 					StartCoroutine("CrateHiyokoInEgg",param); // ヒヨコの卵を吐き出す
-					gameController.ScoreChange(param[0]);
 					break;
 				case 5:	// スーパーぴよぴよタイムの追加
 					if(eventList.Count<=BaseSetting.BONUS_MAX_STOCK){
@@ -199,7 +198,6 @@ public class SpItemGetController : MonoBehaviour {
 					break;
 				case 9:	// キングまま
 					StartCoroutine("CreateKingMama",param); // キングまままみれ生み
-					gameController.ScoreChange(param[0]);
 					break;
 
 				case 10:	// チキンが降る

@@ -97,11 +97,15 @@ public class BonusTests : GameTest
 		StartGame();
 		BaseSetting.Level = BaseSetting.MAX_LEVEL;	// no level-up chick in between
 		Assert.Equal(new[] { 31 }, Makes(8, 1));	// 3: an egg
+		int coins = BaseSetting.HiyokoPoints;
 		Assert.Contains(Assert.Single(Makes(31, 1)), ExternalData.eggsChickList);	// 4: from the egg list
+		Assert.Equal(coins + 3, BaseSetting.HiyokoPoints);	// its points, once
 		List<int> rain = Makes(33, 4);	// 8: 11 normal chicks
 		Assert.Equal(11, rain.Count);
 		Assert.All(rain, id => Assert.InRange(id, 0, 3));
+		coins = BaseSetting.HiyokoPoints;
 		Assert.Equal(new[] { 47 }, Makes(47, 1));	// 9: the king
+		Assert.Equal(coins + 10, BaseSetting.HiyokoPoints);
 		Assert.Equal(Enumerable.Repeat(28, 16), Makes(28, 5));	// 10: 16 chickens
 		Assert.All(Icons(), Assert.Null);
 	}

@@ -99,7 +99,9 @@ public class MiscTests : GameTest
 		Assert.Equal("01:02:05", text.text);
 		Engine.Run(2f);
 		Assert.Equal("01:02:07", text.text);
-		Assert.Equal(3725f, GameTimeCounter.TimerCounter);   // saved on quit only
+		Assert.Equal(3725f, GameTimeCounter.TimerCounter);   // saved on a pause and a quit
+		Engine.Pause(true);
+		Assert.Equal(3727.5f, GameTimeCounter.TimerCounter, 1);
 		Engine.Quit();
 		Engine.Reset();
 		Assert.Equal(3727.5f, GameTimeCounter.TimerCounter, 1);
@@ -177,6 +179,7 @@ public class MiscTests : GameTest
 		Engine.Run(1.3f);
 		Assert.All(egg, e => Assert.Equal(new[] { "ClosingEgg", "updown" }, e.GetComponentInChildren<Animation>().played.TakeLast(2)));
 		At(rows, egg);
+		Assert.True(GameController.isTouch);
 	}
 
 	[Fact]
