@@ -201,7 +201,7 @@ public class SlideMessageBox : MonoBehaviour {
         tw = TweenPosition.Begin(this.gameObject, 0.5f, new Vector3(0.0f, 0.0f, 0.0f));
         tw.ignoreTimeScale = true;
         // Waits the tween's 0.5 seconds before removing the message and starting the next one.
-        yield return new WaitForSeconds (0.5f);
+        yield return new WaitForSecondsRealtime (0.5f);
 		OnFinishTween ();
     }
 

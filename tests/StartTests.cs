@@ -156,6 +156,7 @@ public class StartTests : GameTest
 		Engine.Run(11.5f);
 		Assert.Equal("b", box.msg.text);
 		Assert.Single(box.msgList);
+		Time.timeScale = 0;	// a pause does not hold the slide-out
 		Tap();
 		Engine.Run(0.6f);
 		Assert.Empty(box.msgList.Concat(box.priorityMsgList));

@@ -1,5 +1,6 @@
 // Stands in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds,
-// WaitForEndOfFrame and CustomYieldInstruction (the scheduler itself is in Engine).
+// WaitForSecondsRealtime, WaitForEndOfFrame and CustomYieldInstruction (the scheduler itself is
+// in Engine).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -33,5 +34,13 @@ namespace UnityEngine
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
+    }
+
+    // Waits on unscaled time, so it ends while Time.timeScale is 0.
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float end;
+        public WaitForSecondsRealtime(float time) { end = Time.realtimeSinceStartup + time; }
+        public override bool keepWaiting => Time.realtimeSinceStartup < end;
     }
 }
