@@ -226,7 +226,7 @@ public class HiyokoController : MonoBehaviour
             yield return new WaitForSeconds(1f);
             float dis = Vector3.Distance(target.transform.position, this.transform.position);
             Vector3 relativePos = this.transform.position - target.transform.position;
-            this.transform.LookAt(relativePos);
+            this.transform.LookAt(this.transform.position + relativePos);
             float damping = 3.0f;
             float rotationDamping = 10f;
             // Each frame covers a deltaTime * 3 share of the remaining gap, so the chick slows as
@@ -236,7 +236,7 @@ public class HiyokoController : MonoBehaviour
                 Vector3 wantedPosition = target.transform.TransformPoint(0, 0, 0);
                 this.transform.position = Vector3.Lerp(this.transform.position, target.transform.position, Time.deltaTime * damping);
                 relativePos = this.transform.position - target.transform.position;
-                this.transform.LookAt(relativePos);
+                this.transform.LookAt(this.transform.position + relativePos);
                 dis = Vector3.Distance(target.transform.position, this.transform.position);
                 yield return 0;
             }
@@ -290,6 +290,7 @@ public class HiyokoController : MonoBehaviour
         bool isStop = false;
         while (!isStop)
         {
+            yield return new WaitForSeconds(0.1f);
             // Counts as at rest once vertical speed is within ±0.1; polled every 0.1 seconds.
             if (myRigid.velocity.y >= -0.1f)
             {
@@ -300,7 +301,6 @@ public class HiyokoController : MonoBehaviour
                     isStop = true;
                 }
             }
-            yield return new WaitForSeconds(0.1f);
         }
     }
 

@@ -50,7 +50,8 @@ public class MotionTests : GameTest
 		Assert.True(c[7] == null);                                                       // fake
 		Assert.True(Quaternion.Angle(Quaternion.identity, c[8].transform.localRotation) < 0.01f); // tanuki:
 		c[8].transform.localRotation = Quaternion.Euler(0, 90, 0);                       // one flip, then
-		Engine.Frame();                                                                  // it lets go
+		Of<Rigidbody>(c[8]).velocity = Vector3.zero;                                     // it lets go
+		Engine.Run(0.2f);                                                                // and lands
 		Assert.Equal(90f, c[8].transform.localEulerAngles.y, 2);
 		Assert.Equal(new[] { "magic", "attack", "looping", "DragonFly" },
 			c.Skip(9).Select((o, i) => Of<HiyokoController>(o).secondAnime.played.Last()).ToArray());
@@ -96,6 +97,7 @@ public class MotionTests : GameTest
 		GameObject bomb = Chick(29, 20), small = Chick(0, 30), big = Chick(15, 40), heavy = Chick(46, 50);
 		Engine.Frame();
 		Assert.Equal(new[] { 10f, 15f, 300f }, new[] { small, big, heavy }.Select(o => Of<Rigidbody>(o).mass));
+		Assert.True(Of<TrailRenderer>(small).enabled);	// kept until it has had time to fall
 
 		GameObject floor = new GameObject("Floor");
 		var heard = new System.Collections.Generic.List<string>();
