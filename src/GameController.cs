@@ -382,7 +382,6 @@ public class GameController : MonoBehaviour {
 	public GameObject CreateChick(int no,int dropPosType)
 	{
 		string path;
-		// path is chosen here but the load below still uses the normal path.
 		if(ExternalData.chickData.sheets[0].list[no].spceial == string.Empty)
 		{
 			path = ExternalData.chickData.sheets[0].list[no].path;
@@ -390,7 +389,7 @@ public class GameController : MonoBehaviour {
 			path = ExternalData.chickData.sheets[0].list[no].spceial;
 		}
 		
-		GameObject obj = Instantiate (Resources.Load(ExternalData.chickData.sheets[0].list[no].path)) as GameObject;
+		GameObject obj = Instantiate (Resources.Load(path)) as GameObject;
 		obj.transform.parent = chickGroups.transform;
 		Vector3 pos;
 		switch(dropPosType)
@@ -1274,8 +1273,7 @@ public class GameController : MonoBehaviour {
 		{
 			SlideMessageBox.instance.SetPriorityMessage(touchEggMessage[0], 0, true , 3);
 		} else {
-			// The upper bound is exclusive, so the last message is never picked at random.
-			SlideMessageBox.instance.SetPriorityMessage(touchEggMessage[UnityEngine.Random.Range(0,touchEggMessage.Length-1)], 0, true , 3);
+			SlideMessageBox.instance.SetPriorityMessage(touchEggMessage[UnityEngine.Random.Range(0,touchEggMessage.Length)], 0, true , 3);
 		}
 		
 		yield return new WaitForSeconds(3);

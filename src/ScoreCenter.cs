@@ -23,6 +23,8 @@ public class ScoreCenter : MonoBehaviour
 				}));
 				
 				activity.Dispose();
+				context.Dispose();
+				unityPlayer.Dispose();
 		}
 		//スコア画面表示
 		public static void showScore( string leaderboardid )
@@ -39,6 +41,8 @@ public class ScoreCenter : MonoBehaviour
 				}));
 				
 				activity.Dispose();
+				context.Dispose();
+				unityPlayer.Dispose();
 		}	
 		
 		//テスト用
@@ -56,6 +60,8 @@ public class ScoreCenter : MonoBehaviour
 				}));
 				
 				activity.Dispose();
+				context.Dispose();
+				unityPlayer.Dispose();
 		}
 		
 		//初期化
@@ -77,5 +83,6 @@ public class ScoreCenter : MonoBehaviour
 				}));
 				
 				activity.Dispose();
+				unityPlayer.Dispose();
 		}
 }

@@ -70,6 +70,7 @@ public class ScreenCaptureController : MonoBehaviour
     bool CheckFreeDisk(string path) {
         AndroidJavaClass plugin = new AndroidJavaClass ("jp.alrifen.baseplugin.AndroidPlugin");
         long free = plugin.CallStatic<long> ("GetFreeStrage", Application.persistentDataPath);
+        plugin.Dispose ();
         // Bytes to whole megabytes by integer division, e.g. 1,572,864 bytes gives 1, which still
         // fails the check.
         long freeMb = free / 1048576L;

@@ -44,13 +44,12 @@ public class ShopMessageBox : MonoBehaviour {
 	public int CharaID{ get{ return charaid;} set { charaid = value;}}
 	
 	void Awake() {
-		// Only the first dialog registers itself in mInstance. Each later dialog raises its panel
-		// depth by the count so that it draws above the earlier ones.
+		// Each dialog registers itself in mInstance; a later one raises its panel depth by the
+		// count so that it draws above the earlier ones.
 		if(mInstance.Count != 0){
 			gameObject.GetComponent<UIPanel>().depth+=mInstance.Count;
-		}else{
-			mInstance.Add(this);
 		}
+		mInstance.Add(this);
 
 		switch(Localization.language){
 		case "Japanese":
