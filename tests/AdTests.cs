@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// Issue 13: the title ad list, the link banners, the loading screen and the ad chick, against a
+// The title ad list, the link banners, the loading screen and the ad chick, against a
 // server on 127.0.0.1 that GAME_HOSTS points the code's hosts at.
 public class AdTests : GameTest
 {

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: special chicks at the catch point, the bonus queue and the bonuses it starts.
+// Special chicks at the catch point, the bonus queue and the bonuses it starts.
 public class BonusTests : GameTest
 {
 	static GameController Game { get { return MainScene.Game; } }

@@ -5,7 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Issues "Build", "Own classes" and "Data": the engine, BaseSetting and the tables as the game uses them.
+// The engine, BaseSetting and the tables as the game uses them.
 public class CoreTests : GameTest
 {
 	[Fact]

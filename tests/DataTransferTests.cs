@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: data transfer through the DataTransfer scene's object (DataTransferController + CloudController).
+// Data transfer through the DataTransfer scene's object (DataTransferController + CloudController).
 public class DataTransferTests : GameTest
 {
 	GameObject scene;

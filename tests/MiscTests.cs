@@ -4,7 +4,7 @@ using UnityEngine;
 using Vuforia;
 using Xunit;
 
-// Issue 15: AR tracking, the touch effect, the screen helpers, play time, ranking and the
+// AR tracking, the touch effect, the screen helpers, play time, ranking and the
 // standalone egg-bonus stage, each on the object a scene would put it on.
 public class MiscTests : GameTest
 {

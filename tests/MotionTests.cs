@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: the chicks' motions and landings (HiyokoController) on the shipped prefabs.
+// The chicks' motions and landings (HiyokoController) on the shipped prefabs.
 public class MotionTests : GameTest
 {
 	GameController game;

@@ -2,7 +2,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the roulette, opened by GameController.ShowRoulette in the main scene.
+// The roulette, opened by GameController.ShowRoulette in the main scene.
 public class RouletteTests : GameTest
 {
 	RouletteController wheel;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 14: the screenshot panel of the main scene, through ScreenCaptureController.
+// The screenshot panel of the main scene, through ScreenCaptureController.
 public class ScreenshotTests : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 12: the shop screen's controller, its rows (ShopItem) and its dialog (ShopMessageBox).
+// The shop screen's controller, its rows (ShopItem) and its dialog (ShopMessageBox).
 public class ShopTests : GameTest
 {
 	// The game's shop button asks for the additive scene; the host then builds its object.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue "Start": the core jobs of the main scene, as the example builds it.
+// The core jobs of the main scene, as the example builds it.
 public class StartTests : GameTest
 {
 	static string L(string key) => Localization.Get(key);

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: the top screen (options, message boxes, AR entry, language, launch-URL chick).
+// The top screen (options, message boxes, AR entry, language, launch-URL chick).
 public class TopMenuTests : GameTest, System.IDisposable
 {
 	void System.IDisposable.Dispose()
