@@ -33,9 +33,7 @@ public class CloudController : MonoBehaviour
     }
     private string GetUID()
     {
-        Guid id = Guid.NewGuid();
-        string s = id.ToString("N").Substring(0, 12);
-        return s;
+        return Guid.NewGuid().ToString("N").Substring(0, 12);
     }
     //--------------------------------
     // クラウドからロードする

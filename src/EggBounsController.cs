@@ -105,8 +105,8 @@ public class EggBounsController : MonoBehaviour
 		{
 				GameController.isTouch = false;
 				// MovingBar is paused while the stage slides and set back to 0.2 speed afterwards.
-				upperTableAnime.GetComponent<Animation>()["MovingBar"].speed = 0;
-				underTableAnime.GetComponent<Animation>().Play("JumpTableAnimation");
+				upperTableAnime["MovingBar"].speed = 0;
+				underTableAnime.Play("JumpTableAnimation");
 				yield return new WaitForSeconds(0.15f);
 		
 				float shiftTime = 0;
@@ -138,7 +138,7 @@ public class EggBounsController : MonoBehaviour
 				// The normal stage is hidden only after it has slid fully out.
 				normalBackObj.gameObject.SetActiveRecursively(false);
 				normalTableObj.gameObject.SetActiveRecursively(false);
-				upperTableAnime.GetComponent<Animation>()["MovingBar"].speed = 0.2f;
+				upperTableAnime["MovingBar"].speed = 0.2f;
 				// EnterEgg clears isTouch before its first yield, which runs inside this call, so
 				// isTouch must be set true after it or touch stays off.
 				StartCoroutine("EnterEgg");
@@ -178,8 +178,8 @@ public class EggBounsController : MonoBehaviour
 
 		IEnumerator ShiftNormal ()
 		{
-				upperTableAnime.GetComponent<Animation>()["MovingBar"].speed = 0;
-				underTableAnime.GetComponent<Animation>().Play("JumpTableAnimation");
+				upperTableAnime["MovingBar"].speed = 0;
+				underTableAnime.Play("JumpTableAnimation");
 				yield return new WaitForSeconds(0.15f);
 		
 				float shiftTime = 0;
@@ -205,7 +205,7 @@ public class EggBounsController : MonoBehaviour
 				}
 				feverBackObj.gameObject.SetActiveRecursively(false);
 				feverTableObj.gameObject.SetActiveRecursively(false);
-				upperTableAnime.GetComponent<Animation>()["MovingBar"].speed = 0.2f;
+				upperTableAnime["MovingBar"].speed = 0.2f;
 				yield return new WaitForSeconds(5f);
 				StartCoroutine("ShiftFever");
 		}

@@ -338,7 +338,7 @@ public class GameController : MonoBehaviour {
 				obj.GetComponent<SphereCollider>().enabled = true;
 			}
 			
-			obj.GetComponentInChildren<Animation>().GetComponent<Animation>().Play("StartHiyokoAnimation");
+			obj.GetComponentInChildren<Animation>().Play("StartHiyokoAnimation");
 			
 			if(!isTouchanTutorial && no == 46)
 			{
@@ -1120,8 +1120,8 @@ public class GameController : MonoBehaviour {
 		// on.
 		isTouch = false;
 		
-		upperTableAnime.GetComponent<Animation>()["MovingBar"].speed = 0;
-		underTableAnime.GetComponent<Animation>().Play("JumpTableAnimation");
+		upperTableAnime["MovingBar"].speed = 0;
+		underTableAnime.Play("JumpTableAnimation");
 		
 		yield return new WaitForSeconds(0.15f);
 		
@@ -1159,16 +1159,16 @@ public class GameController : MonoBehaviour {
 		
 		normalBackObj.gameObject.SetActiveRecursively(false);
 		normalTableObj.gameObject.SetActiveRecursively(false);
-		upperTableAnime.GetComponent<Animation>()["MovingBar"].speed = 0.2f;
+		upperTableAnime["MovingBar"].speed = 0.2f;
 		CreateBounsEgg(piyoTimeCount);
 		
 	}
 	
 	IEnumerator ShiftNormal()
 	{
-		upperTableAnime.GetComponent<Animation>()["MovingBar"].speed = 0;
+		upperTableAnime["MovingBar"].speed = 0;
 		
-		underTableAnime.GetComponent<Animation>().Play("JumpTableAnimation");
+		underTableAnime.Play("JumpTableAnimation");
 		
 		yield return new WaitForSeconds(0.15f);
 		float shiftTime = 0;
@@ -1203,7 +1203,7 @@ public class GameController : MonoBehaviour {
 		feverBackObj.gameObject.SetActiveRecursively(false);
 		feverTableObj.gameObject.SetActiveRecursively(false);
 		
-		upperTableAnime.GetComponent<Animation>()["MovingBar"].speed = 0.2f;
+		upperTableAnime["MovingBar"].speed = 0.2f;
 		
 		feverAddGurdArea.SetActiveRecursively(false);
 		sideUnLockArea.SetActiveRecursively(true);

@@ -165,7 +165,7 @@ public class HiyokoController : MonoBehaviour
             yield return new WaitForSeconds(Random.Range(5f, 10f));
             myRigid.useGravity = false;
             myRigid.velocity = new Vector3(0, 1, 0);
-            GameObject exObj = (GameObject)Instantiate(Resources.Load("Tornado")) as GameObject;
+            GameObject exObj = (GameObject)Instantiate(Resources.Load("Tornado"));
             exObj.transform.parent = this.gameObject.transform;
             exObj.transform.localPosition = Vector3.down;
             secondAnime.Play("DragonFly");
@@ -272,7 +272,7 @@ public class HiyokoController : MonoBehaviour
         float tBom = 2.0f;
         yield return new WaitForSeconds(Random.Range(7f, 10f));
         spCollier.radius = tBom;
-        GameObject exObj = (GameObject)Instantiate(Resources.Load("Explosion")) as GameObject;
+        GameObject exObj = (GameObject)Instantiate(Resources.Load("Explosion"));
         exObj.transform.parent = this.gameObject.transform;
         exObj.transform.localPosition = new Vector3(0, 0, -2);
         exObj.transform.localRotation = Quaternion.identity;
@@ -297,7 +297,7 @@ public class HiyokoController : MonoBehaviour
                 if (myRigid.velocity.y <= 0.1f)
                 {
                     gameObject.GetComponent<TrailRenderer>().enabled = false;
-                    gameObject.GetComponentInChildren<Animation>().GetComponent<Animation>().Play("updown");
+                    gameObject.GetComponentInChildren<Animation>().Play("updown");
                     isStop = true;
                 }
             }
@@ -326,11 +326,11 @@ public class HiyokoController : MonoBehaviour
     {
         yield return new WaitForSeconds(Random.Range(20f, 35f));
         // Smoke appears first; the swap happens 0.7 seconds later, behind it.
-        GameObject smokeObj = (GameObject)Instantiate(Resources.Load("smokeEffect"), gameObject.transform.position - new Vector3(0, 0, 2), Quaternion.identity) as GameObject;
+        GameObject smokeObj = (GameObject)Instantiate(Resources.Load("smokeEffect"), gameObject.transform.position - new Vector3(0, 0, 2), Quaternion.identity);
         yield return new WaitForSeconds(0.7f);
         // Replaced by the prefab at entry 52 of the first chick sheet; the new chick gets
         // IsOneAction set so its one-time motion runs.
-        GameObject obj = (GameObject)Instantiate(Resources.Load(ExternalData.chickData.sheets[0].list[52].path), gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+        GameObject obj = (GameObject)Instantiate(Resources.Load(ExternalData.chickData.sheets[0].list[52].path), gameObject.transform.position, gameObject.transform.rotation);
         //setting
         obj.GetComponent<HiyokoController>().IsOneAction = true;
 
@@ -347,8 +347,8 @@ public class HiyokoController : MonoBehaviour
     IEnumerator Sword()
     {
         // attack sits on layer 1, above idle, so Blend shows the attack without stopping idle.
-        secondAnime.GetComponent<Animation>()["attack"].layer = 1;
-        secondAnime.GetComponent<Animation>()["idle"].layer = 0;
+        secondAnime["attack"].layer = 1;
+        secondAnime["idle"].layer = 0;
         while (true)
         {
             yield return new WaitForSeconds(Random.Range(7f, 15f));
@@ -398,12 +398,12 @@ public class HiyokoController : MonoBehaviour
         if (IsOneAction)
         {
             gameController = GameObject.Find("GameController").GetComponent<GameController>();
-            secondAnime.GetComponent<Animation>()["magic"].layer = 1;
+            secondAnime["magic"].layer = 1;
             gameObject.GetComponentInChildren<Animation>().Stop();
             yield return new WaitForSeconds(Random.Range(5f, 10f));
             secondAnime.Blend("magic");
             myRigid.velocity = new Vector3(0, 7, 0);
-            GameObject magicObj = (GameObject)Instantiate(Resources.Load("MagicEffects")) as GameObject;
+            GameObject magicObj = (GameObject)Instantiate(Resources.Load("MagicEffects"));
             magicObj.transform.parent = gameObject.transform;
             magicObj.transform.localPosition = new Vector3(0, 2.5f, 0);
             magicObj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 16));

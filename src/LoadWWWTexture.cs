@@ -184,8 +184,6 @@ public class LoadWWWTexture : MonoBehaviour {
 
     IEnumerator AdUpdata()
     {
-        int admax;
-        admax = ads.Count;
         // Starts at a random ad, then goes through the list in order and wraps to 0.
         int no = Random.Range(0, ads.Count);
         Texture2D texture = null;

@@ -269,8 +269,8 @@ public class RouletteController : MonoBehaviour
     {
         // Slot index is targetAngle / 12, from 0 to 29. Every case here must match the same case
         // in CheckStopPoint, or the shown and granted prizes differ.
-        int ang = (int)targetAngle / 12;
-        switch (ang)
+        int slot = (int)targetAngle / 12;
+        switch (slot)
         { 
             //ブーストロゴ
             case 0:
@@ -526,9 +526,8 @@ public class RouletteController : MonoBehaviour
     void CheckStopPoint()
     {
         // Same mapping as ChangeItemSprite, e.g. 132 → slot 11 and 0 → slot 0.
-        float a = targetAngle;
-        int ang = (int)a / 12;
-        switch(ang)
+        int slot = (int)targetAngle / 12;
+        switch(slot)
         {
             //ブーストロゴ
             case 0:

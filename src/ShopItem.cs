@@ -124,10 +124,10 @@ public class ShopItem : MonoBehaviour {
 				// The material name ends in " (Instance)" because reading .material gives a
 				// per-renderer copy. Both the coloured and the black sub-materials go back to the
 				// coloured sub-material.
-				if( tmp.GetComponent<Renderer>().material.name == "HiyokoModelMatSub (Instance)" || tmp.GetComponent<Renderer>().material.name == "HiyokoBlackSub (Instance)" ){
-					tmp.GetComponent<Renderer>().material = Resources.Load("ImportModel/HiyokoModelMatSub") as Material; 
+				if( tmp.material.name == "HiyokoModelMatSub (Instance)" || tmp.material.name == "HiyokoBlackSub (Instance)" ){
+					tmp.material = Resources.Load("ImportModel/HiyokoModelMatSub") as Material; 
 				}else{
-					tmp.GetComponent<Renderer>().material = Resources.Load("ImportModel/HiyokoModelMat") as Material; 
+					tmp.material = Resources.Load("ImportModel/HiyokoModelMat") as Material; 
 				}
 			}
 		}else{
@@ -183,10 +183,10 @@ public class ShopItem : MonoBehaviour {
 			foreach( MeshRenderer tmp in ms ){
 				// Sub-materials are blacked out with their own black variant, and every other mesh
 				// gets the plain black material.
-				if( tmp.GetComponent<Renderer>().material.name == "HiyokoModelMatSub (Instance)" ){
-					tmp.GetComponent<Renderer>().material = Resources.Load("ImportModel/HiyokoBlackSub") as Material; 
+				if( tmp.material.name == "HiyokoModelMatSub (Instance)" ){
+					tmp.material = Resources.Load("ImportModel/HiyokoBlackSub") as Material; 
 				}else{
-					tmp.GetComponent<Renderer>().material = Resources.Load("ImportModel/HiyokoBlack") as Material; 
+					tmp.material = Resources.Load("ImportModel/HiyokoBlack") as Material; 
 				}
 			}
 		}

@@ -136,7 +136,7 @@ public class SpItemGetController : MonoBehaviour {
 			if(collision.gameObject.layer==9){
 				// Layer 9 marks a pickup that has not been collected yet. The layer is reset to 0
 				// below so that further contacts in the next second are ignored.
-				collision.gameObject.GetComponentInChildren<Animation>().GetComponent<Animation>().Play("SpGetAnimation");
+				collision.gameObject.GetComponentInChildren<Animation>().Play("SpGetAnimation");
 				collision.gameObject.GetComponent<Rigidbody>().useGravity=false;
 				GetComponent<AudioSource>().PlayOneShot(seGetSPItem, 0.100f*BaseSetting.SeVolume );
 

@@ -25,7 +25,7 @@ public class TouchEffect : MonoBehaviour
     void Start ()
     {
         // Bits 8, 11 and 12 give the mask 6400; the ray hits only these layers.
-        mask = (LayerMask)(1 << 8 | 1 << 11 | 1 << 12);
+        mask = (1 << 8 | 1 << 11 | 1 << 12);
     }
 
     void Update ()
