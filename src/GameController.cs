@@ -578,7 +578,7 @@ public class GameController : MonoBehaviour {
 		// slot 5, 6-23 slot 4, 24-99 one of slots 0-3. eggsChickList needs at least 9 entries.
 		if(hit<3)
 		{
-			if(BaseSetting.Level >= 200)
+			if(BaseSetting.Level >= BaseSetting.MAX_LEVEL)
 			{
 				dropNo = UnityEngine.Random.Range(6,9);
 			} else {
@@ -613,7 +613,7 @@ public class GameController : MonoBehaviour {
 			CreateChick (ExternalData.dropRare1ChickList[UnityEngine.Random.Range (0, ExternalData.dropRare1ChickList.Count)],0);
 			//rare2
 		} else if(rareProb == 99) {
-			if(BaseSetting.Level < 200)
+			if(BaseSetting.Level < BaseSetting.MAX_LEVEL)
 			{
 				CreateChick (ExternalData.dropRare2ChickList[UnityEngine.Random.Range (0, ExternalData.dropRare2ChickList.Count)],0);
 			} else {
