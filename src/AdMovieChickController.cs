@@ -16,7 +16,7 @@ public class AdMovieChickController : MonoBehaviour {
 	private int itemNo;
 	private int itemAmount;
 
-	private bool isTouchable;
+	private bool isTouchBlocked;
 	private float progressTime;
 	private float touchInterval = 30f;
 
@@ -44,7 +44,7 @@ public class AdMovieChickController : MonoBehaviour {
             spget = GameObject.Find("CatchPointCenter/CatchPoint").GetComponent<SpItemGetController>();
         }
 
-		isTouchable = false;
+		isTouchBlocked = false;
 
         // ムービー再生準備開始
         if (!AdfurikunMovieRewardUtility.instance.isPreparedMovieReward())
@@ -59,7 +59,7 @@ public class AdMovieChickController : MonoBehaviour {
 
 	IEnumerator InFrame () {
 
-		isTouchable = true;
+		isTouchBlocked = true;
 
 		// Polls on real seconds until the stage is waiting before dropping in.
 		while (gameController.stageStatu != GameController.StageStatu.Normal) {
@@ -72,10 +72,10 @@ public class AdMovieChickController : MonoBehaviour {
 			yield return 0;
 		}
 
-		isTouchable = false;
+		isTouchBlocked = false;
 		// The box stays tappable for touchInterval seconds, then leaves on its own.
 		yield return new WaitForSeconds (touchInterval);
-		isTouchable = true;
+		isTouchBlocked = true;
 
 		StartCoroutine ("OutFrame");
 
@@ -88,13 +88,13 @@ public class AdMovieChickController : MonoBehaviour {
 			yield return 0;
 		}
 
-		isTouchable = false;
+		isTouchBlocked = false;
 
 		SelectItem ();
 	}
 
 	private void OnFinishOutFrame () {
-		isTouchable = false;
+		isTouchBlocked = false;
 		SelectItem ();
 	}
 
@@ -145,9 +145,9 @@ public class AdMovieChickController : MonoBehaviour {
 	}
 
 	public void OpenReward () {
-		// Taps count only while the game waits and isTouchable is false, which InFrame sets once
+		// Taps count only while the game waits and isTouchBlocked is false, which InFrame sets once
 		// the "holdbox" state is reached.
-		if (gameController.stageStatu == GameController.StageStatu.Normal && !isTouchable) {
+		if (gameController.stageStatu == GameController.StageStatu.Normal && !isTouchBlocked) {
 			StopCoroutine ("InFrame");
 			switch (itemType) {
 			case 0:
@@ -162,7 +162,7 @@ public class AdMovieChickController : MonoBehaviour {
 
 	private void CreateItemPopup (int no, int amount) {
 		anime.SetTrigger ("isOpenBox");
-		isTouchable = true;
+		isTouchBlocked = true;
 
 		GameObject adSpriteObject = Instantiate (Resources.Load ("MainGame/AdChick_ItemPop")) as GameObject;
 				
@@ -173,7 +173,7 @@ public class AdMovieChickController : MonoBehaviour {
 	}
 
 	private void CreateBonusTimeItemPopup (int no) {
-		isTouchable = true;
+		isTouchBlocked = true;
 
 		GameObject adSpriteObject = Instantiate (Resources.Load ("MainGame/AdMovieChick_ItemPop")) as GameObject;
 		

@@ -7,7 +7,7 @@ public class CloudController : MonoBehaviour
     public delegate void GetDataDelegate(bool b);
     public GetDataDelegate onGetDataDelegate;
 
-    private const string KII_OBJECT_NAME = "SaveData";
+    private const string KII_BUCKET_NAME = "SaveData";
     private string uid;
 
     private KiiBucket appBucket;
@@ -29,7 +29,7 @@ public class CloudController : MonoBehaviour
                 if (e2 != null) Debug.LogError(e2.Message);
             });
         });
-        this.appBucket = Kii.Bucket(KII_OBJECT_NAME);
+        this.appBucket = Kii.Bucket(KII_BUCKET_NAME);
     }
     private string GetUID()
     {

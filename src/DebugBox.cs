@@ -4,10 +4,10 @@ public class DebugBox : MonoBehaviour {
 	
 	public void OpenDebug()
 	{
-		GameObject option = Instantiate( Resources.Load("Debug/DebugMenu") ) as GameObject;
-		option.transform.SetParent( gameObject.transform.parent.transform,false );
+		GameObject debugMenu = Instantiate( Resources.Load("Debug/DebugMenu") ) as GameObject;
+		debugMenu.transform.SetParent( gameObject.transform.parent.transform,false );
 		// Puts the menu 191 units above the centre of the parent.
-		option.transform.localPosition = Vector3.up * 191f;
-		option.transform.localScale = Vector3.one;
+		debugMenu.transform.localPosition = Vector3.up * 191f;
+		debugMenu.transform.localScale = Vector3.one;
 	}
 }

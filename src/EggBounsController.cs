@@ -109,7 +109,7 @@ public class EggBounsController : MonoBehaviour
 				underTableAnime.Play("JumpTableAnimation");
 				yield return new WaitForSeconds(0.15f);
 		
-				float shiftTime = 0;
+				float shiftDistance = 0;
 				// Start positions are captured once so each frame sets an absolute offset instead
 				// of adding to the last one.
 				Vector3[] pos = new Vector3[4];
@@ -123,13 +123,13 @@ public class EggBounsController : MonoBehaviour
 				GetComponent<AudioSource>().PlayOneShot(seStageShift, 1.0f);
 				// Moves 19 units per second up to 18.16, about 0.96 s; the clamp makes the final
 				// offset exactly 18.16 so the stages land in place.
-				while (shiftTime < 18.16f) {
-						shiftTime += Time.deltaTime * 19;
-						shiftTime = Mathf.Clamp(shiftTime, 0, 18.16f);
-						feverBackObj.position = pos[0] - new Vector3(shiftTime, 0, 0);
-						normalBackObj.position = pos[1] - new Vector3(shiftTime, 0, 0);
-						feverTableObj.position = pos[2] - new Vector3(shiftTime, 0, 0);
-						normalTableObj.position = pos[3] - new Vector3(shiftTime, 0, 0);
+				while (shiftDistance < 18.16f) {
+						shiftDistance += Time.deltaTime * 19;
+						shiftDistance = Mathf.Clamp(shiftDistance, 0, 18.16f);
+						feverBackObj.position = pos[0] - new Vector3(shiftDistance, 0, 0);
+						normalBackObj.position = pos[1] - new Vector3(shiftDistance, 0, 0);
+						feverTableObj.position = pos[2] - new Vector3(shiftDistance, 0, 0);
+						normalTableObj.position = pos[3] - new Vector3(shiftDistance, 0, 0);
 						yield return 0;
 				}
 				GetComponent<AudioSource>().Stop();
@@ -182,7 +182,7 @@ public class EggBounsController : MonoBehaviour
 				underTableAnime.Play("JumpTableAnimation");
 				yield return new WaitForSeconds(0.15f);
 		
-				float shiftTime = 0;
+				float shiftDistance = 0;
 				Vector3[] pos = new Vector3[4];
 				pos[0] = feverBackObj.position;
 				pos[1] = normalBackObj.position;
@@ -192,15 +192,15 @@ public class EggBounsController : MonoBehaviour
 				normalBackObj.gameObject.SetActiveRecursively(true);
 				normalTableObj.gameObject.SetActiveRecursively(true);
 				GetComponent<AudioSource>().PlayOneShot(seStageShift, 1.0f);
-				while (shiftTime < 18.16f) {
-						shiftTime += Time.deltaTime * 19;
-						shiftTime = Mathf.Clamp(shiftTime, 0, 18.16f);
+				while (shiftDistance < 18.16f) {
+						shiftDistance += Time.deltaTime * 19;
+						shiftDistance = Mathf.Clamp(shiftDistance, 0, 18.16f);
 						// Mirror of ShiftFever: slides right by 18.16 to bring the normal stage
 						// back, then after 5 s shifts to fever again, so the two loop.
-						feverBackObj.position = pos[0] + new Vector3(shiftTime, 0, 0);
-						normalBackObj.position = pos[1] + new Vector3(shiftTime, 0, 0);
-						feverTableObj.position = pos[2] + new Vector3(shiftTime, 0, 0);
-						normalTableObj.position = pos[3] + new Vector3(shiftTime, 0, 0);
+						feverBackObj.position = pos[0] + new Vector3(shiftDistance, 0, 0);
+						normalBackObj.position = pos[1] + new Vector3(shiftDistance, 0, 0);
+						feverTableObj.position = pos[2] + new Vector3(shiftDistance, 0, 0);
+						normalTableObj.position = pos[3] + new Vector3(shiftDistance, 0, 0);
 						yield return new WaitForSeconds(0.01f);
 				}
 				feverBackObj.gameObject.SetActiveRecursively(false);

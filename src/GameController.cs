@@ -1125,7 +1125,7 @@ public class GameController : MonoBehaviour {
 		
 		yield return new WaitForSeconds(0.15f);
 		
-		float shiftTime = 0;
+		float shiftDistance = 0;
 		Vector3[] pos = new Vector3[4];
 		pos[0] = feverBackObj.position;
 		pos[1] = normalBackObj.position;
@@ -1139,15 +1139,15 @@ public class GameController : MonoBehaviour {
 		
 		// The stage slides 18.16 units at 30 units per second, about 0.6 s; the clamp makes it
 		// finish exactly on the offset so the sets line up.
-		while(shiftTime < 18.16f)
+		while(shiftDistance < 18.16f)
 		{
-			shiftTime += Time.deltaTime*30;
-			shiftTime = Mathf.Clamp(shiftTime, 0, 18.16f);
+			shiftDistance += Time.deltaTime*30;
+			shiftDistance = Mathf.Clamp(shiftDistance, 0, 18.16f);
 			
-			feverBackObj.position = pos[0] - new Vector3(shiftTime,0,0);
-			normalBackObj.position = pos[1] - new Vector3(shiftTime,0,0);
-			feverTableObj.position = pos[2] - new Vector3(shiftTime,0,0);
-			normalTableObj.position = pos[3] - new Vector3(shiftTime,0,0);
+			feverBackObj.position = pos[0] - new Vector3(shiftDistance,0,0);
+			normalBackObj.position = pos[1] - new Vector3(shiftDistance,0,0);
+			feverTableObj.position = pos[2] - new Vector3(shiftDistance,0,0);
+			normalTableObj.position = pos[3] - new Vector3(shiftDistance,0,0);
 			
 			yield return 0;
 			
@@ -1171,7 +1171,7 @@ public class GameController : MonoBehaviour {
 		underTableAnime.Play("JumpTableAnimation");
 		
 		yield return new WaitForSeconds(0.15f);
-		float shiftTime = 0;
+		float shiftDistance = 0;
 		Vector3[] pos = new Vector3[4];
 		pos[0] = feverBackObj.position;
 		pos[1] = normalBackObj.position;
@@ -1183,15 +1183,15 @@ public class GameController : MonoBehaviour {
 		
 		GetComponent<AudioSource>().PlayOneShot(seStageShift,0.5f*BaseSetting.SeVolume);
 		
-		while(shiftTime < 18.16f)
+		while(shiftDistance < 18.16f)
 		{
-			shiftTime += Time.deltaTime*30;
-			shiftTime = Mathf.Clamp(shiftTime, 0, 18.16f);
+			shiftDistance += Time.deltaTime*30;
+			shiftDistance = Mathf.Clamp(shiftDistance, 0, 18.16f);
 			
-			feverBackObj.position = pos[0] + new Vector3(shiftTime,0,0);
-			normalBackObj.position = pos[1] + new Vector3(shiftTime,0,0);
-			feverTableObj.position = pos[2] + new Vector3(shiftTime,0,0);
-			normalTableObj.position = pos[3] + new Vector3(shiftTime,0,0);
+			feverBackObj.position = pos[0] + new Vector3(shiftDistance,0,0);
+			normalBackObj.position = pos[1] + new Vector3(shiftDistance,0,0);
+			feverTableObj.position = pos[2] + new Vector3(shiftDistance,0,0);
+			normalTableObj.position = pos[3] + new Vector3(shiftDistance,0,0);
 			
 			yield return new WaitForSeconds(0.01f);
 			

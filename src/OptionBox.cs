@@ -128,7 +128,7 @@ public class OptionBox : MonoSingleton<OptionBox> {
 	private void NoButtonaAction() {
 	}
 	
-	private void ShowMessageBox(string s, bool isTrueBtn, bool isFalseBtn, MessageBox.TrueBtnDelegate t, MessageBox.FlaseBtnDelegate f)
+	private void ShowMessageBox(string msg, bool isTrueBtn, bool isFalseBtn, MessageBox.TrueBtnDelegate td, MessageBox.FlaseBtnDelegate fd)
 	{
 		 
 		GameObject msgBox = Instantiate(Resources.Load("Top/Panel(MessageBox)")) as GameObject;
@@ -137,9 +137,9 @@ public class OptionBox : MonoSingleton<OptionBox> {
 		msgBox.transform.SetParent(gameObject.transform.parent.transform,false);
 		msgBox.transform.localPosition = Vector3.zero;
 		msgBox.transform.localScale = Vector3.one;
-        msgBox.GetComponent<MessageBox>().Init(s, isTrueBtn, isFalseBtn, false);
+        msgBox.GetComponent<MessageBox>().Init(msg, isTrueBtn, isFalseBtn, false);
         msgBox.GetComponent<MessageBox>().ChangeChickSprite(1);
-		msgBox.GetComponent<MessageBox>().onTrueBtnDelegate = t;
-		msgBox.GetComponent<MessageBox>().onFalseBtnDelegate = f;
+		msgBox.GetComponent<MessageBox>().onTrueBtnDelegate = td;
+		msgBox.GetComponent<MessageBox>().onFalseBtnDelegate = fd;
 	}
 }

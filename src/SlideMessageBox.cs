@@ -60,31 +60,31 @@ public class SlideMessageBox : MonoBehaviour {
 	/// <summary>
 	/// メッセージボックスにセットする
 	/// </summary>
-	/// <param name="s">String.</param>
-	/// <param name="n">N.</param>
-    public void SetMessage(string s, int n, bool b, float t = 5) {
-        SlideMsgData d1 = new SlideMsgData ();
-		d1.msg = s;
-		d1.faceNo = n;
-        d1.isAuto = b;
-        d1.displayTime = t;
-        msgList.Add (d1);
+	/// <param name="message">Message.</param>
+	/// <param name="faceNo">Face no.</param>
+    public void SetMessage(string message, int faceNo, bool isAuto, float displayTime = 5) {
+        SlideMsgData data = new SlideMsgData ();
+		data.msg = message;
+		data.faceNo = faceNo;
+        data.isAuto = isAuto;
+        data.displayTime = displayTime;
+        msgList.Add (data);
 		ShowNextMessage ();
 	}
 
     /// <summary>
     /// メッセージボックスにセットする
     /// </summary>
-    /// <param name="s">String.</param>
-    /// <param name="n">N.</param>
-    public void SetPriorityMessage (string s, int n, bool b, float t = 5)
+    /// <param name="message">Message.</param>
+    /// <param name="faceNo">Face no.</param>
+    public void SetPriorityMessage (string message, int faceNo, bool isAuto, float displayTime = 5)
     {
-        SlideMsgData d1 = new SlideMsgData ();
-        d1.msg = s;
-        d1.faceNo = n;
-        d1.isAuto = b;
-        d1.displayTime = t;
-        priorityMsgList.Add (d1);
+        SlideMsgData data = new SlideMsgData ();
+        data.msg = message;
+        data.faceNo = faceNo;
+        data.isAuto = isAuto;
+        data.displayTime = displayTime;
+        priorityMsgList.Add (data);
         // Only the first queued priority message cuts off a running one; later ones wait in the
         // queue.
         if (priorityMsgList.Count <= 1 && isRunning) {
@@ -98,12 +98,12 @@ public class SlideMessageBox : MonoBehaviour {
     /// <summary>
     /// Sets isRunning so ShowNextMessage starts nothing else until OnFinishTween clears it.
     /// </summary>
-    IEnumerator MessageAutoAnimation(SlideMsgData s) {
+    IEnumerator MessageAutoAnimation(SlideMsgData data) {
         isRunning = true;
-		SlideIn (s.msg, s.faceNo);
+		SlideIn (data.msg, data.faceNo);
         ++no;
-		if (s.isAuto) {
-			yield return new WaitForSeconds (s.displayTime);
+		if (data.isAuto) {
+			yield return new WaitForSeconds (data.displayTime);
 		} else {
 			// Manual messages stay until a click calls SlideOut through OnClick.
 			yield break;
@@ -175,13 +175,13 @@ public class SlideMessageBox : MonoBehaviour {
     /// <summary>
     /// Slides the in.
     /// </summary>
-    /// <param name="m">M.</param>
-    /// <param name="n">N.</param>
-    void SlideIn(string m, int n) {
+    /// <param name="message">Message.</param>
+    /// <param name="faceNo">Face no.</param>
+    void SlideIn(string message, int faceNo) {
         ++no;
-        msg.text = m;
+        msg.text = message;
 		// faceNo must be 0 to 3 to index faceType.
-		tex.spriteName = faceType [n];
+		tex.spriteName = faceType [faceNo];
 
         TweenPosition tw;
         tw = TweenPosition.Begin (this.gameObject, 0.5f, new Vector3(146.0f, 0.0f, 0.0f));
