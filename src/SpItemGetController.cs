@@ -174,7 +174,8 @@ public class SpItemGetController : MonoBehaviour {
 					if(eventList.Count<=BaseSetting.BONUS_MAX_STOCK){
 						eventList.Add(3);
 						StartCoroutine("EventCheck");
-					}					gameController.ScoreChange(param[0]);
+					}
+					gameController.ScoreChange(param[0]);
 					break;
 				case 6:	// 卵ボーナスの追加
 					if(eventList.Count<=BaseSetting.BONUS_MAX_STOCK){

@@ -11,20 +11,18 @@ public class SpecialChara : MonoBehaviour {
         {
 
             string url = CustomUrlSchemeAndroid.GetLaunchedUrlHost(true);
+            // Only this exact host unlocks the chick, and a null host simply fails the
+            // comparison.
+            if (url == "mainichihiyoko")
             {
-                // Only this exact host unlocks the chick, and a null host simply fails the
-                // comparison.
-                if (url == "mainichihiyoko")
-                {
-                    // The flag is set before the dialog, so the unlock stands even if the dialog
-                    // is never confirmed.
-                    BaseSetting.IsOpenBookChick = true;
-                    ShowMessageBox("新しいひよこがやってきたピヨ！", 1, true, false, false
-                        , new MessageBox.TrueBtnDelegate(CloseMsgBox),
-                        new MessageBox.FlaseBtnDelegate(CloseMsgBox),
-                        new MessageBox.CancelBtnDelegate(CloseMsgBox)
-                        );
-                }
+                // The flag is set before the dialog, so the unlock stands even if the dialog
+                // is never confirmed.
+                BaseSetting.IsOpenBookChick = true;
+                ShowMessageBox("新しいひよこがやってきたピヨ！", 1, true, false, false
+                    , new MessageBox.TrueBtnDelegate(CloseMsgBox),
+                    new MessageBox.FlaseBtnDelegate(CloseMsgBox),
+                    new MessageBox.CancelBtnDelegate(CloseMsgBox)
+                    );
             }
         }
 	}
